@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace Telvarel.ULiteWebView
+{
+    /// <summary>
+    /// Per-platform web-view backend. Show takes edges in order top, bottom, left, right.
+    /// </summary>
+    abstract class AULite4Platform
+    {
+        public abstract void Show(int top, int bottom, int left, int right);
+
+        public abstract void LoadUrl(string url);
+
+        public abstract void Close();
+
+        public abstract void CallJS(string funName, string msg);
+
+
+    }
+}
