@@ -16,7 +16,7 @@ namespace Fancy {
 
 		public void ShareWebContent(HandyShare.ShareTo shareTo, string title, string mainText, 
 			string webURL, string thumbImageFileName) {
-
+			handyShareBridge.CallStatic ("shareWebContent", (int)shareTo, title, mainText, webURL, thumbImageFileName);
 		}
 
 		public void ShareImage(HandyShare.ShareTo shareTo, string imageFileName, string text) {

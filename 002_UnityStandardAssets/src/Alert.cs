@@ -1,6 +1,5 @@
 using LitJson;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 

@@ -202,7 +202,7 @@ public class CSVFile : MonoBehaviour
                 bl.RemoveAt(bl.Count - 1);
             }
         }
-        for (int i = 0; i < bl.Count; i++)
+        for (int i = 0; i < bl.Count; )
         {
             if (bl[i] == '\"')
             {
@@ -215,6 +215,10 @@ public class CSVFile : MonoBehaviour
                 {
                     bl.RemoveAt(i);
                 }
+            }
+            else
+            {
+                i++;
             }
         }
         return encoding.GetString(bl.ToArray());

@@ -72,7 +72,7 @@ public class CSVFileSolarTerms : MonoBehaviour
         return tempDictionary;
     }
 
-    static List<List<string>> readcsv(string strin)
+    internal static List<List<string>> readcsv(string strin)
     {
         return readcsv(strin, Encoding.UTF8);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 public class IOSIAPController : MonoBehaviour {
@@ -34,6 +33,9 @@ public class IOSIAPController : MonoBehaviour {
     /// 显示支付面板
     /// </summary>
     public void ShowPayUI() {
+        BTool.MoveUIAnchored(TransformIAPPanel, new Vector2(0, 0));
+        LoadingMask.SetActive(true);
+        CheckPriceDown = true;
     }
 
     /// <summary>
