@@ -116,9 +116,10 @@ public class JobTests : SceneTest
         Assert.True(Find("PlaneGrid").activeSelf);
         Assert.True(Find("Hint0").activeSelf);
         HuaweiARControl.Instance.ChangeGridVisible();
-        ARDevice.State = ARTrackable.TrackingState.PAUSED;
         Frames(1);
         Assert.False(Find("PlaneGrid").activeSelf);
+        ARDevice.State = ARTrackable.TrackingState.PAUSED;
+        Frames(1);
         Assert.False(model.GetComponent<ARDiscovery>().m_MeshRenderer.activeSelf);
         ARDevice.State = ARTrackable.TrackingState.STOPPED;
         Frames(1);

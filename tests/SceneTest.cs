@@ -20,6 +20,8 @@ public abstract class SceneTest : IDisposable
     {
         Host.Reset();
         ARDevice.Reset();
+        Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "scene-tests-" + Environment.ProcessId);
         PlayerPrefs.DeleteAll();
         HuaweiARControl.isUpdateAR = HuaweiARControl.isCreatModel = HuaweiARControl.isShowTrackedPlane = false;
