@@ -10,9 +10,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Does Unity's part: reads one command a line from stdin (# after a space starts a comment), turns it into the
-/// host's input, and prints the log and what the app shows. Host settings given before the first
-/// scene command apply before the scene loads.
+/// Does Unity's part: reads one command a line from stdin (# after a space starts a comment),
+/// turns it into the host's input, and prints the log and what the app shows. Host settings given
+/// before the first scene command apply before the scene loads.
 /// </summary>
 public static class Program
 {

@@ -86,8 +86,11 @@ namespace HuaweiARUnitySDK
             trackables.Clear();
             foreach (ARPlane plane in ARDevice.planes)
             {
-                if (filter == ARTrackableQueryFilter.NEW && plane.reported) continue;
-                plane.reported = true;
+                if (filter == ARTrackableQueryFilter.NEW)
+                {
+                    if (plane.reported) continue;
+                    plane.reported = true;
+                }
                 if (plane is T t) trackables.Add(t);
             }
         }
