@@ -19,6 +19,11 @@ public static class Program
     static bool loaded;
     static ARPlane lastPlane;
 
+    /// <summary>
+    /// Only the store and the ad SDK call these, when a purchase or a video completes.
+    /// </summary>
+    static readonly string[] ServiceCallbacks = { "PurchaseComplete", "AlertTextShowAdFinish", "AlertImageShowAdFinish" };
+
     public static void Main()
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -116,6 +121,11 @@ public static class Program
     /// </summary>
     static void Click(GameObject go, string method, string[] args)
     {
+        if (ServiceCallbacks.Contains(method))
+        {
+            Console.WriteLine(method + " is the store's or the ad's callback: no control calls it");
+            return;
+        }
         foreach (object c in go.GetComponents<Component>().Append<object>(go))
         {
             for (Type t = c.GetType(); t != typeof(Component) && t != typeof(UnityEngine.Object); t = t.BaseType)

@@ -45,13 +45,13 @@ namespace UnityEngine
     /// </summary>
     public class LocationService
     {
-        bool started, fixed_;
+        bool started, hasFix;
         public LocationInfo lastData { get; private set; }
-        public LocationServiceStatus status { get { return !started ? LocationServiceStatus.Stopped : fixed_ ? LocationServiceStatus.Running : LocationServiceStatus.Initializing; } }
+        public LocationServiceStatus status { get { return !started ? LocationServiceStatus.Stopped : hasFix ? LocationServiceStatus.Running : LocationServiceStatus.Initializing; } }
         public void Start() { started = true; }
         internal void Fix(float latitude, float longitude)
         {
-            fixed_ = true;
+            hasFix = true;
             lastData = new LocationInfo { latitude = latitude, longitude = longitude };
         }
     }
