@@ -168,17 +168,17 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void InstallRequestedThenInstalledOnTheNextPause()
+    public void InstallRequestedThenInstalledWhenTheAppComesBack()
     {
         ARDevice.Availability = ARAvailability.SUPPORTED_APK_TOO_OLD;
         ARDevice.InstallAnswer = ARInstallStatus.INSTALL_REQUESTED;
         Scene.Build();
         Frames(2);
         Assert.False(CheckDeviceSupportHuaweiAR.isDeviceSupportHuaweiAREngine);
-        ARDevice.InstallAnswer = ARInstallStatus.INSTALLED;
-        Host.Pause(false);
-        Assert.False(CheckDeviceSupportHuaweiAR.isDeviceSupportHuaweiAREngine);
         Host.Pause(true);
+        ARDevice.InstallAnswer = ARInstallStatus.INSTALLED;
+        Assert.False(CheckDeviceSupportHuaweiAR.isDeviceSupportHuaweiAREngine);
+        Host.Pause(false);
         Assert.True(CheckDeviceSupportHuaweiAR.isDeviceSupportHuaweiAREngine);
         Assert.Null(Find("HUAWEIAR(Clone)"));
     }

@@ -30,8 +30,8 @@ public class CheckDeviceSupportHuaweiAR : MonoBehaviour
             }
             else if (installStatus == ARInstallStatus.INSTALL_REQUESTED)
             {
-                // Remembers that an install prompt was shown, so the next pause event checks
-                // again.
+                // Remembers that an install prompt was shown, so the app checks again when it
+                // resumes.
                 installRequested = true;
                 return;
             }
@@ -65,8 +65,8 @@ public class CheckDeviceSupportHuaweiAR : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-        // Installing takes the user out of the app, so the request is repeated on the pause event.
-        if (pause && installRequested)
+        // Installing takes the user out of the app, so the request is repeated when the app resumes.
+        if (!pause && installRequested)
         {
             RequestInstallEngine();
         }
