@@ -270,6 +270,10 @@ public class JobTests : SceneTest
         string stored = File.ReadAllText(Path.Combine(Application.persistentDataPath, "prefs.json"));
         Assert.DoesNotContain("user.Name", stored);
         Assert.DoesNotContain("122", stored);
+        PlayerPrefsExtend.Save("record", new Record { Id = 7 });
+        Record record = PlayerPrefsExtend.GetValue<Record>("record");
+        Assert.Equal(7, record.Id);
+        Assert.Equal("", record.Note);
     }
 
     [Fact]
@@ -285,4 +289,10 @@ public class JobTests : SceneTest
         Assert.True(Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_OFF"));
         Assert.False(Shader.IsKeywordEnabled("WATER_VERTEX_DISPLACEMENT_ON"));
     }
+}
+
+public class Record
+{
+    public long Id;
+    public string Note;
 }

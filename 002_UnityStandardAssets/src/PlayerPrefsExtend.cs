@@ -14,13 +14,13 @@ public static class PlayerPrefsExtend {
             var k = name + "." + fs[i].Name;
             switch (fs[i].FieldType.Name) {
                 case "String":
-                    CryptoPrefs.SetString(k, fs[i].GetValue(o).ToString());
+                    CryptoPrefs.SetString(k, Convert.ToString(fs[i].GetValue(o)));
                     break;
                 case "Int32":
                 case "Int64":
                 case "Int":
                 case "uInt":
-                    CryptoPrefs.SetInt(k, (int)fs[i].GetValue(o));
+                    CryptoPrefs.SetInt(k, Convert.ToInt32(fs[i].GetValue(o)));
                     break;
                 case "Float":
                 case "Single":
