@@ -38,6 +38,7 @@ public class JobTests : SceneTest
         Assert.Equal(8, GetConstellationElementStarsInfo.Instance.myDictionary.Count);
         Assert.Equal(101.287, sirius.RA);
         Assert.Equal(-1.46f, sirius.Vmag);
+        Assert.Single(CSVFile.OpenCSVDictionary(StreamingAssets("stars.csv", "#name,RA,Dec,Dip,Vmag\n\nSirius,101.287,-16.716,8.6,-1.46\n \n")));
     }
 
     [Fact]
@@ -46,6 +47,7 @@ public class JobTests : SceneTest
         Scene.Build();
         Assert.Equal(5, GetConstellationInfo.Instance.myDictionary.Count);
         Assert.StartsWith("Orion", GetConstellationInfo.Instance.myDictionary["猎户座"].descript);
+        Assert.Single(CSVFileCons.OpenCSV(StreamingAssets("cons.csv", "#idcn,descript\n\n猎户座,Orion\n")));
     }
 
     [Fact]
@@ -54,6 +56,7 @@ public class JobTests : SceneTest
         Scene.Build();
         Assert.Equal(5, GetSolarTermsInfo.Instance.myDictionary.Count);
         Assert.Equal("吃饺子", GetSolarTermsInfo.Instance.myDictionary["冬至"].custom);
+        Assert.Single(CSVFileSolarTerms.OpenCSV(StreamingAssets("terms.csv", "#idcn,descript,custom\n\n冬至,270,吃饺子\n")));
     }
 
     [Fact]

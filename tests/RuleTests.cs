@@ -11,14 +11,6 @@ using Xunit;
 /// </summary>
 public class RuleTests : SceneTest
 {
-    static string StreamingAssets(string name, string text)
-    {
-        Application.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "scene-tests-assets-" + Environment.ProcessId);
-        Directory.CreateDirectory(Application.streamingAssetsPath);
-        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, name), text);
-        return name;
-    }
-
     [Fact]
     public void AndroidStarTableParsesQuotesEscapesAndSkipsBadRows()
     {

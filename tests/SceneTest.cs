@@ -39,6 +39,14 @@ public abstract class SceneTest : IDisposable
         Console.SetOut(stdout);
     }
 
+    protected static string StreamingAssets(string name, string text)
+    {
+        Application.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "scene-tests-assets-" + Environment.ProcessId);
+        Directory.CreateDirectory(Application.streamingAssetsPath);
+        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, name), text);
+        return name;
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++) Host.Frame(0.1f);

@@ -51,8 +51,9 @@ public class CSVFile : MonoBehaviour
         }
         else
         {
-            FileStream fs = new FileStream(Application.streamingAssetsPath + "/" + name, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(fs, Encoding.UTF8);
+            // The using declarations close the file also when a row throws.
+            using FileStream fs = new FileStream(Application.streamingAssetsPath + "/" + name, FileMode.Open, FileAccess.Read);
+            using StreamReader sr = new StreamReader(fs, Encoding.UTF8);
 
             string strLine = "";
             // Discards the first line as a header row.
@@ -62,6 +63,10 @@ public class CSVFile : MonoBehaviour
                 strLine = strLine.Trim();
                 // Empty entries are dropped, so an empty column shifts the later ones left.
                 string[] aryLine = strLine.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                if (aryLine.Length == 0)
+                {
+                    continue;
+                }
                 Star myInfo;
                 myInfo.StarName = aryLine[0];
                 myInfo.RA = double.Parse(aryLine[1]);

@@ -45,6 +45,10 @@ public class CSVFileCons : MonoBehaviour
             for (int i = 1; i < lines.Length; i++)
             {
                 string[] aryLine = lines[i].Trim().Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                if (aryLine.Length == 0)
+                {
+                    continue;
+                }
                 ConstellationInfo myInfo;
                 myInfo.idcn = aryLine[0];
                 myInfo.descript = aryLine[1];

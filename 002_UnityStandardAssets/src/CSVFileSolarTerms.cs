@@ -47,8 +47,9 @@ public class CSVFileSolarTerms : MonoBehaviour
         }
         else
         {
-            FileStream fs = new FileStream(Application.streamingAssetsPath + "/" + name, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(fs, Encoding.UTF8);
+            // The using declarations close the file also when a row throws.
+            using FileStream fs = new FileStream(Application.streamingAssetsPath + "/" + name, FileMode.Open, FileAccess.Read);
+            using StreamReader sr = new StreamReader(fs, Encoding.UTF8);
 
             string strLine = "";
             // Discards the first line as a header row.
@@ -59,6 +60,10 @@ public class CSVFileSolarTerms : MonoBehaviour
                 // Splits on plain commas with empty entries dropped. For example, "a,,b" gives two
                 // fields, so every column of a row must be non-empty.
                 string[] aryLine = strLine.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                if (aryLine.Length == 0)
+                {
+                    continue;
+                }
                 SolarTermsInfo myInfo;
                 myInfo.idcn = aryLine[0];
                 myInfo.descript = aryLine[1];
