@@ -16,12 +16,12 @@ public class MyTest : MonoBehaviour
         Debug.Log("Azimuth:" + MoonPosition.Azimuth + "\nAltitude:" + MoonPosition.Altitude + "\nDistance" + MoonPosition.Distance + "\nParallacticAngle:" + MoonPosition.ParallacticAngle);
         Debug.Log("Fraction:" + MoonIllumination.Fraction + "\nPhase:" + MoonIllumination.Phase + "\nAngle:" + MoonIllumination.Angle);
         Debug.Log("Rise:" + MoonPhase.Rise + "\nSet:" + MoonPhase.Set);
-        // Casting throws if the moon has no rise or set on this day.
-        var r = (DateTime)MoonPhase.Rise;
-        var s = (DateTime)MoonPhase.Set;
+        // Rise or Set is null, and logs as null, if the moon has no rise or set on this day.
+        var r = MoonPhase.Rise;
+        var s = MoonPhase.Set;
         // Adds eight hours for display, e.g. a 14:00 time shows as 22:00.
-        Debug.Log(r.AddHours(8));
-        Debug.Log(s.AddHours(8));
+        Debug.Log(r?.AddHours(8));
+        Debug.Log(s?.AddHours(8));
     }
 
     MoonPosition MoonPosition;
